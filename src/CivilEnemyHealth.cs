@@ -1,0 +1,77 @@
+using UnityEngine;
+
+public class CivilEnemyHealth : MonoBehaviour
+{
+	
+	
+	/// <summary>
+	/// Static, so every enemy shares one health value, and each new enemy's Awake resets it to 100.
+	/// </summary>
+	public static float currentHealth;
+	public float MaxHealth = 100f;
+	public float Damage;
+	public static int enemyHitted;
+	
+	void Awake ()
+	
+	{
+		
+		currentHealth = 100f;
+	
+	
+	
+	}
+
+	
+	void  Start ()
+	{
+		
+		Damage = 100f;
+		
+		enemyHitted = 0;
+	
+	}
+	
+	
+	
+	void  Update ()
+	{
+	
+	
+	
+	}
+	
+	public void  GetDamage ( float damag  )
+	{
+		
+		enemyHitted ++;
+		
+		if(currentHealth > 0f)
+		{
+			
+			currentHealth -= damag;
+			
+			
+			if(currentHealth <= 0f)
+			
+			{
+				
+				// Refilled before the one-second delayed destroy, so the shared value is full for
+				// the next enemy.
+				currentHealth = MaxHealth;
+				gameObject.SendMessage ("IsDeadTrue", SendMessageOptions.DontRequireReceiver);
+				
+				
+				Destroy (gameObject,1);
+			
+				
+				
+			}
+				
+		}
+		
+	}
+	
+	
+	
+}
