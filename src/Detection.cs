@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class Detection : MonoBehaviour {
 	
-	enemyHealth enemyhealth;
+	CivilEnemyHealth enemyhealth;
 	
 	void  Start ()
 	{
-		// Caches the enemyHealth component on this object; it stays null if none is attached.
-		enemyhealth  = GetComponent<enemyHealth>();
+		// Caches the CivilEnemyHealth component on this object; it stays null if none is attached.
+		enemyhealth  = GetComponent<CivilEnemyHealth>();
 	}
 	void  Update ()
 	{

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.UI;
 public class TPSA_PlayerController : MonoBehaviour
 {
     private AudioSource _EnemyHurtAudio;

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//
+// JoystickEvent_camera - Marker on the MainCamera
+//
+public class JoystickEvent_camera : MonoBehaviour {
+}
