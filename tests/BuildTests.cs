@@ -1,7 +1,9 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The jobs of the build issue: weapon selection (job 3) and spawn points by wave (job 20).</summary>
+/// <summary>The jobs of the build issue: weapon selection (job 3), spawn points by wave (job 20), and the example level (job 32).</summary>
 public class BuildTests : SceneTest
 {
     [Fact]
@@ -84,5 +86,23 @@ public class BuildTests : SceneTest
         GameObject point = handler.changePosition();
         PlayerMovement.index = 50;
         Assert.Same(point, handler.changePosition());
+    }
+
+    [Fact]
+    public void TheExampleLevelsEnemiesReachTheirPostsFireAndAreShotDead()
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try { Program.Main(); }
+        finally { Console.SetOut(console); }
+        string run = output.ToString();
+        foreach (string enemy in new[] { "Marine_Troop_rifle(Clone)", "Terror_L1(Clone)" })
+        {
+            Assert.Contains(enemy + " reaches its post", run);
+            Assert.Contains(enemy + " fires at the player", run);
+            Assert.Contains("KILL " + enemy, run);
+        }
+        Assert.Contains("End: 2 of 2 enemies killed", run);
     }
 }

@@ -23,6 +23,8 @@ public static class Program
         Engine.Start();
         int kills = 0;
         var shots = new int[enemies.Count];
+        var posted = new bool[enemies.Count];
+        var shotsAtPost = new int[enemies.Count];
         float nextReport = 0f;
         var finger = new Vector2(Screen.width * 0.3f, Screen.height * 0.5f);
         bool touching = false;
@@ -45,10 +47,18 @@ public static class Program
                 }
                 Input.SetTouches(new Touch { fingerId = 0, position = finger, phase = touching ? TouchPhase.Moved : TouchPhase.Began });
                 touching = true;
-                // Fires back at a standing enemy that has fired at the player.
-                if (Standing(target) && target.audio.playCount > 0 && Mathf.Abs(yaw) < 0.5f && Mathf.Abs(pitch) < 0.5f) player.Shoot();
+                // Fires back at a standing enemy that has fired at the player from its post.
+                int t = enemies.IndexOf(target);
+                if (posted[t] && target.audio.playCount > shotsAtPost[t] && Standing(target) && Mathf.Abs(yaw) < 0.5f && Mathf.Abs(pitch) < 0.5f) player.Shoot();
             }
             Engine.Frame();
+            for (int i = 0; i < enemies.Count; i++)
+                if (enemies[i] != null && !Dead(enemies[i]) && AtPost(enemies[i]) && !posted[i])
+                {
+                    posted[i] = true;
+                    shotsAtPost[i] = enemies[i].audio.playCount;
+                    Console.WriteLine("{0,5:F1}s  {1} reaches its post at {2}", Time.time, names[i], enemies[i].transform.position);
+                }
             for (int i = 0; i < enemies.Count; i++)
                 if (enemies[i] != null && !Dead(enemies[i]) && enemies[i].audio.playCount > shots[i])
                 {
@@ -87,6 +97,13 @@ public static class Program
         if (rifleman != null) return rifleman.standing && !rifleman.running && enemy.collider.enabled;
         var terrorist = enemy.GetComponent<CivilEnemymovement>();
         return terrorist.standing && !terrorist.running && enemy.collider.enabled;
+    }
+
+    static bool AtPost(GameObject enemy)
+    {
+        var rifleman = enemy.GetComponent<EnemyMovement>();
+        GameObject post = rifleman != null ? rifleman.endPos : enemy.GetComponent<CivilEnemymovement>().endPos;
+        return post != null && Vector3.Distance(enemy.transform.position, post.transform.position) <= 0.1f;
     }
 
     static string State(GameObject enemy)
