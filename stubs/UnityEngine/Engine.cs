@@ -169,18 +169,19 @@ namespace UnityEngine
         }
 
         /// <summary>Awake and OnEnable for the scripts of an object (and its children) that just came into the running scene.</summary>
-        internal static void Activated(GameObject go)
+        internal static void Activated(GameObject go, bool reactivated = false)
         {
             if (!Running || suspendAwake > 0) return;
             foreach (MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>())
             {
                 if (mb.destroyed || !mb.gameObject.activeInHierarchy) continue;
-                if (!mb.awoken)
+                bool fresh = !mb.awoken;
+                if (fresh)
                 {
                     mb.awoken = true;
                     Call(mb, "Awake");
                 }
-                if (mb.enabled && !mb.destroyed) Call(mb, "OnEnable");
+                if ((fresh || reactivated) && mb.enabled && !mb.destroyed) Call(mb, "OnEnable");
             }
         }
 

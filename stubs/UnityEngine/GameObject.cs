@@ -49,7 +49,7 @@ namespace UnityEngine
             bool was = activeInHierarchy;
             active = value;
             if (was && !activeInHierarchy) Engine.Deactivated(this);
-            else if (!was && activeInHierarchy) Engine.Activated(this);
+            else if (!was && activeInHierarchy) Engine.Activated(this, true);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
