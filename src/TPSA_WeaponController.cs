@@ -119,6 +119,8 @@ public class TPSA_WeaponController : MonoBehaviour {
         {
             ScopWindow = CurrentSelectedWeapon.Scope;
         }
+        // Nothing else hides the window that OnGUI shows, so it goes once the scope is off.
+        if (!ActivateScope && ScopWindow != null) { ScopWindow.SetActive(false); }
     }
 
     /// <summary>
