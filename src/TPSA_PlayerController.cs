@@ -983,6 +983,8 @@ public class TPSA_PlayerController : MonoBehaviour
         if (isPassingOver) return false;
 
         RaycastHit obs;
+        // The head and top rays get their own hit, so obs keeps the obstacle's face to turn to.
+        RaycastHit probe;
         float rayDist = 1;
         float hHeight = PTransform.lossyScale.y;
         float qHeight = hHeight / 2;
@@ -1037,7 +1039,7 @@ public class TPSA_PlayerController : MonoBehaviour
 
                 // A blocked middle ray means the obstacle reaches head height. JumpOver and StepUp
                 // then trigger only when that ray hits nothing.
-                bool canAdvance = Physics.Raycast(rayOverMiddle, PTransform.forward, out obs, rayDist);
+                bool canAdvance = Physics.Raycast(rayOverMiddle, PTransform.forward, out probe, rayDist);
                 
                 if (!canAdvance && jumpType == "JumpOver")
                 {
@@ -1054,7 +1056,7 @@ public class TPSA_PlayerController : MonoBehaviour
                     return true;
                 }
                 // JumpWall needs the middle ray to hit and the top ray to be clear.
-                bool canOver = Physics.Raycast(rayOverTop, PTransform.forward, out obs, rayDist);
+                bool canOver = Physics.Raycast(rayOverTop, PTransform.forward, out probe, rayDist);
                 if (!canOver && canAdvance && jumpType == "JumpWall")
                 {
                     PTransform.forward = -obs.normal;
