@@ -18,12 +18,6 @@ public class TPSA_HitParticle : MonoBehaviour {
     //
     public GameObject SelectHitParticle(string tag)
     {
-        if (HitTags == null || HitParticles == null) { return null; }
-        for (int i = 0; i < HitTags.Length && i < HitParticles.Length; i++) {
-            if (HitTags[i] == tag) {
-                return HitParticles[i];
-            }
-        }
-        return null;
+        return TPSA_Utils.SelectByTag(HitTags, HitParticles, tag);
     }
 }

@@ -27,12 +27,6 @@ public class TPSA_Sounds : MonoBehaviour {
     //
     public AudioClip SelectHitAudio(string tag)
     {
-        if (HitTags == null || HitAudios == null) { return null; }
-        for (int i = 0; i < HitTags.Length && i < HitAudios.Length; i++) {
-            if (HitTags[i] == tag) {
-                return HitAudios[i];
-            }
-        }
-        return null;
+        return TPSA_Utils.SelectByTag(HitTags, HitAudios, tag);
     }
 }

@@ -21,6 +21,19 @@ public static class TPSA_Utils {
         Object.Destroy(go, clip.length);
     }
     //
+    // Function - The item at the tag's place in tags, or null when the tag has none
+    //
+    public static T SelectByTag<T>(string[] tags, T[] items, string tag) where T : class
+    {
+        if (tags == null || items == null) { return null; }
+        for (int i = 0; i < tags.Length && i < items.Length; i++) {
+            if (tags[i] == tag) {
+                return items[i];
+            }
+        }
+        return null;
+    }
+    //
     // Function - Parent an object to a transform
     //
     public static void SetParentToObject(GameObject obj, Transform parent)
