@@ -197,7 +197,7 @@ public static class LevelScene
         panel.AddComponent<AudioSource>().clip = Sound("PlayerDeath", 2f);
         panel.AddComponent<playdeathsound>();
         HitEffects();
-        Spawner(1, new Vector3(-6, 0, 18), new Vector3(6, 0, 22));
+        Spawner(1, new Vector3(0, 0, 25), new Vector3(-6, 0, 18), new Vector3(6, 0, 22));
         AdManager();
         return player;
     }
