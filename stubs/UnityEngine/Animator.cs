@@ -10,9 +10,6 @@ namespace UnityEngine
         internal string state;
         public float normalizedTime { get; internal set; }
         public int tagHash { get { return Animator.StringToHash(state); } }
-        public int nameHash { get { return Animator.StringToHash(state); } }
-        public bool IsName(string name) { return state == name; }
-        public bool IsTag(string tag) { return state == tag; }
     }
 
     public class Animator : Behaviour

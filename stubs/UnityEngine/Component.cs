@@ -27,12 +27,6 @@ namespace UnityEngine
             return owner.components.FindAll(c => c is T && !c.destroyed).ConvertAll(c => (T)(object)c).ToArray();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            T[] all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
         /// <summary>This object's components of the type, then its children's, depth first.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -47,8 +41,6 @@ namespace UnityEngine
             found.AddRange(t.GetComponents<T>());
             foreach (Transform child in t.children.ToArray()) Collect(child, includeInactive, found);
         }
-
-        public bool CompareTag(string value) { return owner.tag == value; }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {

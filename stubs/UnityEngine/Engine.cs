@@ -46,7 +46,7 @@ namespace UnityEngine
             Running = false;
             suspendAwake = 0;
             fixedTime = 0;
-            Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = Time.levelLoadTime = 0;
+            Time.time = Time.deltaTime = Time.realtimeSinceStartup = Time.levelLoadTime = 0;
             Time.frameCount = 0;
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
@@ -77,7 +77,6 @@ namespace UnityEngine
         {
             if (!Running) Start();
             float real = FrameSeconds;
-            Time.unscaledDeltaTime = real;
             Time.realtimeSinceStartup += real;
             Time.frameCount++;
             float now = Time.time + real * Time.timeScale;
@@ -87,15 +86,13 @@ namespace UnityEngine
                 Time.time = fixedTime;
                 Time.deltaTime = Time.fixedDeltaTime;
                 Each("FixedUpdate");
-                foreach (MonoBehaviour mb in Behaviours())
-                    foreach (Coroutine co in mb.routines.ToArray()) co.Resume(true);
                 Physics.UpdateTriggers();
             }
             Time.deltaTime = real * Time.timeScale;
             Time.time = now;
             Each("Update");
             foreach (MonoBehaviour mb in Behaviours())
-                foreach (Coroutine co in mb.routines.ToArray()) co.Resume(false);
+                foreach (Coroutine co in mb.routines.ToArray()) co.Resume();
             foreach (GameObject go in SceneObjects())
                 foreach (Component c in go.components.ToArray())
                 {

@@ -72,8 +72,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T GetComponentInChildren<T>() { return ownTransform.GetComponentInChildren<T>(); }
-        public T[] GetComponents<T>() { return ownTransform.GetComponents<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return ownTransform.GetComponentsInChildren<T>(includeInactive); }
 
         public Animation animation { get { return GetComponent<Animation>(); } }
@@ -81,8 +79,6 @@ namespace UnityEngine
         public Camera camera { get { return GetComponent<Camera>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-
-        public bool CompareTag(string value) { return tag == value; }
 
         public static GameObject Find(string name)
         {

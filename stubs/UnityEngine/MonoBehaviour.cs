@@ -20,10 +20,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopAllCoroutines() { routines.Clear(); }
-
-        public static void print(object message) { Debug.Log(message); }
-
         internal override void OnCloned()
         {
             awoken = false;
@@ -40,8 +36,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     /// <summary>A running coroutine: resumed by the frame loop after Update, once what it waits for is over.</summary>
     public sealed class Coroutine : YieldInstruction
     {
@@ -49,7 +43,6 @@ namespace UnityEngine
         readonly MonoBehaviour owner;
         float resumeAt;
         int resumeFrame;
-        bool waitFixed;
         Coroutine waitFor;
         internal bool done;
 
@@ -59,18 +52,16 @@ namespace UnityEngine
             this.owner = owner;
         }
 
-        /// <summary>Resumes it if it is due: in the update phase, or in a physics step for WaitForFixedUpdate.</summary>
-        internal void Resume(bool fixedStep)
+        /// <summary>Resumes it if what it waits for is over.</summary>
+        internal void Resume()
         {
-            if (done || waitFixed != fixedStep) return;
-            if (!fixedStep && (Time.frameCount < resumeFrame || Time.time < resumeAt)) return;
+            if (done || Time.frameCount < resumeFrame || Time.time < resumeAt) return;
             if (waitFor != null && !waitFor.done) return;
             Step();
         }
 
         internal void Step()
         {
-            waitFixed = false;
             waitFor = null;
             resumeAt = 0;
             try
@@ -83,7 +74,6 @@ namespace UnityEngine
                     if (y is IEnumerator nested) { stack.Push(nested); continue; }
                     resumeFrame = Time.frameCount + 1;
                     if (y is WaitForSeconds w) { resumeAt = Time.time + w.seconds; resumeFrame = 0; }
-                    else if (y is WaitForFixedUpdate) waitFixed = true;
                     else if (y is Coroutine c) waitFor = c;
                     return;
                 }

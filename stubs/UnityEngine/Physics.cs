@@ -63,7 +63,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public float mass = 1f;
         public bool isKinematic;
-        public bool useGravity = true;
         public bool freezeRotation;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
@@ -101,11 +100,6 @@ namespace UnityEngine
         }
     }
 
-    public struct ContactPoint
-    {
-        public Vector3 point, normal;
-    }
-
     public class Collision
     {
         public Collision(Collider collider) { this.collider = collider; }
@@ -114,8 +108,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
         public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-        public ContactPoint[] contacts = new ContactPoint[0];
-        public Vector3 relativeVelocity;
     }
 
     public static class Physics

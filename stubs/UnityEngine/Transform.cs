@@ -60,7 +60,6 @@ namespace UnityEngine
             get { return ReferenceEquals(parentTransform, null) ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
@@ -76,10 +75,8 @@ namespace UnityEngine
             return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
         }
 
-        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-
         /// <summary>Moves along the object's own axes.</summary>
-        public void Translate(Vector3 translation) { position += TransformDirection(translation); }
+        public void Translate(Vector3 translation) { position += rotation * translation; }
 
         public void LookAt(Vector3 worldPosition)
         {
@@ -88,7 +85,5 @@ namespace UnityEngine
         }
 
         public void LookAt(Transform target) { LookAt(target.position); }
-
-        public void Rotate(Vector3 eulerAngles) { localRot = localRot * Quaternion.Euler(eulerAngles); }
     }
 }
