@@ -20,7 +20,6 @@ namespace UnityEngine
         public Rigidbody rigidbody { get { return owner.rigidbody; } }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
 
         public T[] GetComponents<T>()
         {
