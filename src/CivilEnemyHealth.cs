@@ -72,6 +72,13 @@ public class CivilEnemyHealth : MonoBehaviour
 		
 	}
 	
+	public void  ReceiveDamage ( TPSA_Damage dmg  )
+	{
+		
+		GetDamage (dmg.Damage);
+		
+	}
+	
 	
 	
 }

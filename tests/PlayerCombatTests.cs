@@ -11,12 +11,10 @@ public class PlayerCombatTests : SceneTest
     TPSA_PlayerController player;
     TPSA_WeaponController weapons;
 
-    /// <summary>Records the damage that reaches it by the ReceiveDamage message, and IsDeadTrue.</summary>
+    /// <summary>Records IsDeadTrue.</summary>
     class Target : MonoBehaviour
     {
-        public TPSA_Damage Got;
         public bool Dead;
-        void ReceiveDamage(TPSA_Damage damage) { Got = damage; }
         void IsDeadTrue() { Dead = true; }
     }
 
@@ -30,14 +28,21 @@ public class PlayerCombatTests : SceneTest
         return LevelScene.AddWeapon(player, 1, fire, ammo);
     }
 
-    /// <summary>A body with a Target and a tagged child collider, across the camera's line of sight at distance z.</summary>
+    /// <summary>A body with a tagged child collider, across the camera's line of sight at distance z.</summary>
     static GameObject Body(string tag, float z)
     {
         GameObject body = LevelScene.Make("Body", new Vector3(0.5f, 0, z));
-        body.AddComponent<Target>();
         GameObject limb = LevelScene.Make("Limb", new Vector3(0.5f, 1.5f, z), body.transform, tag);
         limb.AddComponent<BoxCollider>().size = new Vector3(1, 3, 1);
         return limb;
+    }
+
+    /// <summary>A level enemy made from LevelScene's prefab, its post where it stands, across the camera's line of sight at distance z.</summary>
+    static GameObject LevelEnemy(GameObject prefab, float z)
+    {
+        Vector3 post = new Vector3(0.5f, 0, z);
+        LevelScene.Spawner(1, post);
+        return (GameObject)Object.Instantiate(prefab, post, Quaternion.identity);
     }
 
     static int Count(Transform parent, string name)
@@ -159,26 +164,27 @@ public class PlayerCombatTests : SceneTest
     }
 
     [Fact]
-    public void MeleeHitDuringTheAttackSendsReceiveDamageUpFromTheCollider()
+    public void MeleeHitDuringTheAttackTakesTheWeaponsDamageFromTheLevelEnemyStruck()
     {
-        Armed(Fire.Raycast, Ammo.Melee);
-        GameObject limb = Body("Enemy", 1);
-        Target target = limb.transform.parent.GetComponent<Target>();
+        Armed(Fire.Raycast, Ammo.Melee).Damage = 50;
+        GameObject enemy = LevelEnemy(LevelScene.Rifleman(), 1);
         Engine.Run(0.05f);
         Assert.False(player.IsAimed);
         RaycastHit hit;
         Assert.True(Physics.Raycast(new Vector3(0.5f, 1.5f, 0), Vector3.forward, out hit));
 
-        player.HitEnemyWithMelee(limb, hit);
-        Assert.Null(target.Got);
+        player.HitEnemyWithMelee(enemy, hit);
+        Assert.Equal(100, CivilEnemyHealth.currentHealth);
         player.Shoot();
         Engine.Frame();
         Assert.True(player.IsAttacking);
-        player.HitEnemyWithMelee(limb, hit);
-        Assert.Equal(30, target.Got.Damage);
-        Assert.Equal(10, target.Got.Power);
-        Assert.Same(limb.collider, target.Got.collider);
-        Assert.Equal(1, Count(limb.transform, "BloodHit(Clone)"));
+        player.HitEnemyWithMelee(enemy, hit);
+        Assert.Equal(50, CivilEnemyHealth.currentHealth);
+        Assert.Equal(1, Count(enemy.transform, "BloodHit(Clone)"));
+        player.HitEnemyWithMelee(enemy, hit);
+        Assert.True(enemy.GetComponent<EnemyMovement>().isDead);
+        Engine.Run(1.02f);
+        Assert.True(enemy == null);
     }
 
     [Fact]
@@ -226,10 +232,10 @@ public class PlayerCombatTests : SceneTest
     }
 
     [Fact]
-    public void APhysicsProjectileIsPushedEachStepAndHandsItsDamageToWhatItStrikes()
+    public void APhysicsProjectileIsPushedEachStepAndTakesItsDamageFromTheLevelEnemyItStrikes()
     {
         TPSA_WeaponConfig gun = Armed(Fire.Physics, Ammo.Bullet);
-        GameObject limb = Body("Enemy", 20);
+        GameObject enemy = LevelEnemy(LevelScene.Terrorist(), 20);
         Engine.Run(0.05f);
         player.Shoot();
         Engine.Frame();
@@ -239,11 +245,9 @@ public class PlayerCombatTests : SceneTest
         // ten physics steps of (Power + 1..49) * 0.02
         Assert.InRange(shot.rigidbody.velocity.z, 10 * 11 * 0.02f, 10 * 59 * 0.02f);
 
-        shot.SendMessage("OnCollisionEnter", new Collision(limb.collider));
-        TPSA_Damage damage = limb.transform.parent.GetComponent<Target>().Got;
-        Assert.Same(shot.GetComponent<TPSA_PhysicsFireObject>().DamageInformation, damage);
-        Assert.Equal(gun.Damage, damage.Damage);
-        Assert.Same(limb.collider, damage.collider);
+        shot.SendMessage("OnCollisionEnter", new Collision(enemy.collider));
+        Assert.Equal(100 - gun.Damage, CivilEnemyHealth.currentHealth);
+        Assert.Same(enemy.collider, shot.GetComponent<TPSA_PhysicsFireObject>().DamageInformation.collider);
     }
 
     [Fact]
