@@ -5,9 +5,9 @@ public class CivilEnemyHealth : MonoBehaviour
 	
 	
 	/// <summary>
-	/// Static, so every enemy shares one health value, and each new enemy's Awake resets it to 100.
+	/// This enemy's own health, set to 100 in its Awake.
 	/// </summary>
-	public static float currentHealth;
+	public float currentHealth;
 	public float MaxHealth = 100f;
 	public float Damage;
 	public static int enemyHitted;
@@ -56,8 +56,7 @@ public class CivilEnemyHealth : MonoBehaviour
 			
 			{
 				
-				// Refilled before the one-second delayed destroy, so the shared value is full for
-				// the next enemy.
+				// Refilled before the one-second delayed destroy.
 				currentHealth = MaxHealth;
 				gameObject.SendMessage ("IsDeadTrue", SendMessageOptions.DontRequireReceiver);
 				

@@ -323,7 +323,7 @@ public class EnemyMovement : MonoBehaviour {
 				// moving is cleared at once, so this branch and the NextState start run only once.
 				moving = !moving;
 				transform.LookAt(plyr.transform.position);
-				int x=Random.Range(1,2);
+				int x=Random.Range(1,3);
 				if(x==1)
 				{
 				running = false;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using GoogleMobileAds.Api;
 
 public class Interstitial : MonoBehaviour
@@ -91,16 +92,17 @@ public class Interstitial : MonoBehaviour
 	
 	
 	
-	void  Start ()
+	IEnumerator  Start ()
 	
 	{
 		
 		Debug.Log("Start");
 		
-		// The ad requested in Awake may still be loading this early, and then nothing shows.
+		// The ad requested in Awake may still be loading this early, so it is shown once loaded.
 		if(Application.loadedLevel == 1 || Application.loadedLevel == 2)
 		{
 			
+			while(!interstitial.IsLoaded()) yield return null;
 			ShowAdmobInter();
 			
 			

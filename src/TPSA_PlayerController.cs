@@ -504,6 +504,8 @@ public class TPSA_PlayerController : MonoBehaviour
                     {
                         PWController.WhileShooting();
                     }
+                    // An empty clip also consumes IsFire, so a Shoot() call reloads or clicks once.
+                    IsFire = false;
                 }
             }
             else
@@ -535,6 +537,7 @@ public class TPSA_PlayerController : MonoBehaviour
                     else
                     {
                         IsAttacking = true;
+                        IsFire = false;
                     }
                 }
                 else
@@ -567,11 +570,13 @@ public class TPSA_PlayerController : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.Alpha1))
         {
+            PWController.ZoomOff();
             PWController.SelectPrevWeapon();
         }
 
         if (Input.GetKeyDown(KeyCode.Alpha2))
         {
+            PWController.ZoomOff();
             PWController.SelectNextWeapon();
         }
 
@@ -1250,6 +1255,7 @@ public class TPSA_PlayerController : MonoBehaviour
 
             if (Health > MaxHealth)
                 Health = MaxHealth;
+            HealthBar.sliderValue = Health / 100;
         }
     }
 

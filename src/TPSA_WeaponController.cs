@@ -161,7 +161,7 @@ public class TPSA_WeaponController : MonoBehaviour {
 
                 // The crosshair is drawn at half alpha. The saved GUI color is restored
                 // afterwards.
-                GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.g, 0.5f);
+                GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 0.5f);
 
                 // Draws a centred square. At size 80 on a 1920x1080 screen, the rect starts at
                 // (920, 500).
@@ -445,9 +445,9 @@ public class TPSA_WeaponController : MonoBehaviour {
             // it back.
             crosshairCurretSize = Mathf.SmoothDamp(crosshairCurretSize, crosshairMaxSize, ref crosshairAnimSpeed, CrosshairSmoothTime);
 
-            // Plays only when the GameSound preference is 1. A missing key reads as 0, so it stays
-            // silent.
-            if (CurrentSelectedWeapon.ShootSound != null & PlayerPrefs.GetInt("GameSound") == 1)
+            // Plays at the flash point, only when there is one and the GameSound preference is 1.
+            // A missing key reads as 0, so it stays silent.
+            if (CurrentSelectedWeapon.ShootSound != null && CurrentSelectedWeapon.MuzzleFlashPosition != null & PlayerPrefs.GetInt("GameSound") == 1)
             {
                 TPSA_Utils.PlaySoundAtPosition(CurrentSelectedWeapon.ShootSound, CurrentSelectedWeapon.MuzzleFlashPosition.transform.position, 0.5f, CurrentSelectedWeapon.MuzzleFlashPosition, 1.0f);
             }
@@ -473,7 +473,7 @@ public class TPSA_WeaponController : MonoBehaviour {
             if (lastTimePlayedFX < Time.time) {
                 lastTimePlayedFX = Time.time + 1.0f;
 
-                if (CurrentSelectedWeapon.NoBulletsSound != null & PlayerPrefs.GetInt("GameSound") == 1)
+                if (CurrentSelectedWeapon.NoBulletsSound != null && CurrentSelectedWeapon.MuzzleFlashPosition != null & PlayerPrefs.GetInt("GameSound") == 1)
                 {
                     TPSA_Utils.PlaySoundAtPosition(CurrentSelectedWeapon.NoBulletsSound, CurrentSelectedWeapon.MuzzleFlashPosition.transform.position, 0.5f, CurrentSelectedWeapon.MuzzleFlashPosition, 1.0f);
                 }
@@ -612,9 +612,9 @@ public class TPSA_WeaponController : MonoBehaviour {
 
             if (Physics.Raycast(ray, out hit, CurrentSelectedWeapon.ShootRange)) {
 
-                // Direction points from the hit back to the muzzle, so the negated force pushes
-                // the body away from the shooter.
-                Vector3 Direction =  -(hit.point - CurrentSelectedWeapon.MuzzleFlashPosition.position).normalized;
+                // Direction points from the hit back to the muzzle, or along the ray without one,
+                // so the negated force pushes the body away from the shooter.
+                Vector3 Direction = CurrentSelectedWeapon.MuzzleFlashPosition == null ? -ray.direction : -(hit.point - CurrentSelectedWeapon.MuzzleFlashPosition.position).normalized;
 
                 if (hit.rigidbody) {
                     hit.rigidbody.AddForceAtPosition(-CurrentSelectedWeapon.Power * Direction, hit.point);
@@ -665,6 +665,7 @@ public class TPSA_WeaponController : MonoBehaviour {
                         dam.ray = ray;
                         dam.Damage = CurrentSelectedWeapon.Damage;
                         dam.Power = CurrentSelectedWeapon.Power;
+                        hit.collider.SendMessageUpwards("ReceiveDamage", dam, SendMessageOptions.DontRequireReceiver);
                     }
                     selectedParticle = null;
                 }

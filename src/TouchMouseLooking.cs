@@ -127,7 +127,9 @@ public class TouchMouseLooking : MonoBehaviour
 
     void Recoil(float amount)
     {
+        // The saved pitch takes the kick too, since a drag rebuilds the rotation from it.
         rotationY += amount;
+        rotationYtemp += amount;
     }
 
     void Stun(float val)
@@ -155,9 +157,12 @@ public class TouchMouseLooking : MonoBehaviour
 
     public void SetRotation(GameObject Go)
     {
-        // Rebases the look on another object's rotation and zeroes the accumulated angles.
+        // Rebases the look on another object's rotation and zeroes the accumulated angles and
+        // their saved copies.
         originalRotation = Go.transform.localRotation;
         rotationY = 0.0f;
         rotationX = 0.0f;
+        rotationYtemp = 0.0f;
+        rotationXtemp = 0.0f;
     }
 }

@@ -68,4 +68,16 @@ public class CameraLookTests : SceneTest
         Engine.Frame();
         Assert.Equal(pitch, look.rotationY, 4);
     }
+
+    [Fact]
+    public void RecoilBetweenFramesHoldsWhileFinger0Drags()
+    {
+        TouchMouseLooking look = Look(out _);
+        Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(500, 500), phase = TouchPhase.Began });
+        Engine.Frame();
+        Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(500, 500), phase = TouchPhase.Moved });
+        look.SendMessage("Recoil", -5f);
+        Engine.Frame();
+        Assert.Equal(-5f, look.rotationY);
+    }
 }

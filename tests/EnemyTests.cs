@@ -174,7 +174,9 @@ public class EnemyTests : SceneTest
         Assert.Same(health, typeof(Detection).GetField("enemyhealth", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(enemy.GetComponent<Detection>()));
 
         enemy.SendMessage("GetDamage", 60f);
-        Assert.Equal(40f, CivilEnemyHealth.currentHealth);
+        GameObject other = Spawn(prefab, -6);
+        Assert.Equal(40f, health.currentHealth);
+        Assert.Equal(100f, other.GetComponent<CivilEnemyHealth>().currentHealth);
         Assert.False(enemy.GetComponent<CivilEnemymovement>().isDead);
         enemy.SendMessage("GetDamage", 40f);
         Assert.True(enemy.GetComponent<CivilEnemymovement>().isDead);

@@ -42,6 +42,7 @@ public class PlayerBodyTests : SceneTest
         Assert.Equal(30f, player.Health);
         Engine.Run(1f);
         Assert.Equal(80f, player.Health);
+        Assert.Equal(0.8f, player.HealthBar.sliderValue, 4);
         Assert.Equal(1, player.Bandages);
         Assert.False(player.PAnimator.GetBool("Heal"));
     }

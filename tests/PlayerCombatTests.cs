@@ -73,6 +73,25 @@ public class PlayerCombatTests : SceneTest
         Assert.True(enemy == null);
     }
 
+    [Fact]
+    public void AShotHandsTheWeaponsDamageToWhatIsNamedEnemy()
+    {
+        TPSA_WeaponConfig gun = Armed(Fire.Raycast, Ammo.Bullet);
+        GameObject body = Body("Wall", 12);
+        body.name = "Enemy";
+        CivilEnemyHealth health = body.AddComponent<CivilEnemyHealth>();
+        Engine.Run(0.05f);
+        player.Shoot();
+        Engine.Frame();
+        Assert.Equal(100 - gun.Damage, health.currentHealth);
+
+        gun.MuzzleFlashPosition = null;
+        Engine.Run(gun.ShootTimeout);
+        player.Shoot();
+        Engine.Frame();
+        Assert.Equal(100 - 2 * gun.Damage, health.currentHealth);
+    }
+
     [Theory]
     [InlineData("Enemy", 1, 1, 1)]
     [InlineData("Enemy", 3, 3, 3)]
@@ -106,19 +125,21 @@ public class PlayerCombatTests : SceneTest
         Engine.Run(0.05f);
         player.Shoot();
         Engine.Frame();
+        Engine.Frame();
         Assert.Equal(0, gun.BulletBoxCount);
         Assert.Equal(30, gun.BulletsLeft);
 
         gun.BulletsLeft = 0;
-        player.Shoot();
         var clicks = new HashSet<Transform>();
-        for (int i = 0; i < 90; i++)
+        for (int i = 0; i < 180; i++)
         {
+            if (i == 0 || i >= 100) player.Shoot();
             Engine.Frame();
             foreach (AudioSource source in gun.MuzzleFlashPosition.GetComponentsInChildren<AudioSource>())
                 if (source.clip == gun.NoBulletsSound) clicks.Add(source.transform);
+            if (i == 99) Assert.Single(clicks);
         }
-        Assert.Equal(2, clicks.Count);
+        Assert.Equal(3, clicks.Count);
         Assert.Equal(0, gun.BulletsLeft);
         Assert.Equal(0, gun.BulletBoxCount);
     }
@@ -169,20 +190,25 @@ public class PlayerCombatTests : SceneTest
         Armed(Fire.Raycast, Ammo.Melee).Damage = 50;
         GameObject enemy = LevelEnemy(LevelScene.Rifleman(), 1);
         Engine.Run(0.05f);
+        // a soldier that crouches first stands once its crouch is over
+        if (!enemy.collider.enabled) Engine.Run(4.05f);
         Assert.False(player.IsAimed);
         RaycastHit hit;
         Assert.True(Physics.Raycast(new Vector3(0.5f, 1.5f, 0), Vector3.forward, out hit));
 
+        CivilEnemyHealth health = enemy.GetComponent<CivilEnemyHealth>();
         player.HitEnemyWithMelee(enemy, hit);
-        Assert.Equal(100, CivilEnemyHealth.currentHealth);
+        Assert.Equal(100, health.currentHealth);
         player.Shoot();
         Engine.Frame();
         Assert.True(player.IsAttacking);
         player.HitEnemyWithMelee(enemy, hit);
-        Assert.Equal(50, CivilEnemyHealth.currentHealth);
+        Assert.Equal(50, health.currentHealth);
         Assert.Equal(1, Count(enemy.transform, "BloodHit(Clone)"));
         player.HitEnemyWithMelee(enemy, hit);
         Assert.True(enemy.GetComponent<EnemyMovement>().isDead);
+        Engine.Frame();
+        Assert.False(player.IsAttacking);
         Engine.Run(1.02f);
         Assert.True(enemy == null);
     }
@@ -190,7 +216,8 @@ public class PlayerCombatTests : SceneTest
     [Fact]
     public void AGrenadeShowsItsArcCutAtTheGroundAndIsThrown009SecondsAfterFire()
     {
-        Armed(Fire.Trajectory, Ammo.Grenade);
+        // a grenade has no flash point to play its throw sound at
+        Armed(Fire.Trajectory, Ammo.Grenade).MuzzleFlashPosition = null;
         Engine.Run(0.05f);
         Assert.True(player.IsHoldingGrenade);
         Assert.False(player.IsAimed);
@@ -246,7 +273,7 @@ public class PlayerCombatTests : SceneTest
         Assert.InRange(shot.rigidbody.velocity.z, 10 * 11 * 0.02f, 10 * 59 * 0.02f);
 
         shot.SendMessage("OnCollisionEnter", new Collision(enemy.collider));
-        Assert.Equal(100 - gun.Damage, CivilEnemyHealth.currentHealth);
+        Assert.Equal(100 - gun.Damage, enemy.GetComponent<CivilEnemyHealth>().currentHealth);
         Assert.Same(enemy.collider, shot.GetComponent<TPSA_PhysicsFireObject>().DamageInformation.collider);
     }
 
@@ -259,6 +286,7 @@ public class PlayerCombatTests : SceneTest
         gun.Scope = LevelScene.Make("ScopeWindow", Vector3.zero);
         gun.Scope.SetActive(false);
         weapons.ScopeTexture = gun.Scope;
+        LevelScene.AddWeapon(player, 2, Fire.Raycast, Ammo.Bullet);
         Engine.Run(0.5f);
         Assert.Equal(80, weapons.crosshairCurretSize, 1);
         var drawn = Assert.Single(GUI.Drawn);
@@ -279,6 +307,14 @@ public class PlayerCombatTests : SceneTest
         Assert.Equal(60, player.PCamera.CameraObject.fieldOfView);
         Assert.False(gun.Scope.activeSelf);
         Assert.Single(GUI.Drawn);
+
+        player.CanAim();
+        Engine.Frame();
+        Assert.True(gun.Scope.activeSelf);
+        Input.PressKey(KeyCode.Alpha2);
+        Engine.Frame();
+        Assert.Equal(2, player.WeaponId);
+        Assert.False(gun.Scope.activeSelf);
     }
 
     [Theory]
