@@ -191,7 +191,7 @@ public class PlayerCombatTests : SceneTest
         GameObject enemy = LevelEnemy(LevelScene.Rifleman(), 1);
         Engine.Run(0.05f);
         // a soldier that crouches first stands once its crouch is over
-        if (!enemy.collider.enabled) Engine.Run(4.05f);
+        Assert.True(RunUntil(() => enemy.collider.enabled, 5));
         Assert.False(player.IsAimed);
         RaycastHit hit;
         Assert.True(Physics.Raycast(new Vector3(0.5f, 1.5f, 0), Vector3.forward, out hit));
