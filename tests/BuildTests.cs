@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The jobs of the build issue: weapon selection (job 3), spawn points by wave (job 20), and the example level (job 32).</summary>
+/// <summary>Weapon selection, spawn points by wave, and the example level.</summary>
 public class BuildTests : SceneTest
 {
     [Fact]

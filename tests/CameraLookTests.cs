@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 15: the MainCamera's TouchMouseLooking.</summary>
+/// <summary>The MainCamera's TouchMouseLooking.</summary>
 public class CameraLookTests : SceneTest
 {
     static TouchMouseLooking Look(out TPSA_PlayerController player)

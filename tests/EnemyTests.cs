@@ -2,7 +2,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 16-19, 21 and 22: the enemies as the spawner makes them, their health and their shots.</summary>
+/// <summary>The enemies as the spawner makes them, their health and their shots.</summary>
 public class EnemyTests : SceneTest
 {
     static readonly Vector3 Point = new Vector3(6, 0, 22); // the spawn point that Build's spawner hands out first

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The player's body: heal (job 5), damage and death (6), move (10), cover (11), roll (12), vault (13).</summary>
+/// <summary>The player's body: heal, damage and death, move, cover, roll, vault.</summary>
 public class PlayerBodyTests : SceneTest
 {
     static TPSA_PlayerController Armed(bool ground = true)

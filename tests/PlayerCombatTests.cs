@@ -5,7 +5,7 @@ using Xunit;
 using Fire = TPSA_FireType.Type;
 using Ammo = TPSA_BulletType.Type;
 
-/// <summary>The player's combat jobs (1, 2, 4, 7, 8, 9 and 14) and the rules they rest on.</summary>
+/// <summary>The player's combat: shooting, reloading, picking up, melee, grenades, projectiles, the aim display, and the rules they rest on.</summary>
 public class PlayerCombatTests : SceneTest
 {
     TPSA_PlayerController player;

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-/// <summary>The jobs of the scene-scripts issue: intro, music, overlay, counters, noise, ads, colour correction, decals (jobs 23 to 31).</summary>
+/// <summary>The scene scripts: intro, music, overlay, counters, noise, ads, colour correction, decals.</summary>
 public class SceneScriptTests : SceneTest
 {
     static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o); }
