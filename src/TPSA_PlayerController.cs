@@ -864,8 +864,7 @@ public class TPSA_PlayerController : MonoBehaviour
         // get the location of the aim target
 		Vector3 adjustedAimTarget = new Vector3 (PCamera.AimTarget.position.x + 1.8f, PCamera.AimTarget.position.y + 1.8f,
 				PCamera.AimTarget.position.z + 1.8f);
-		Vector3 aimTarget = adjustedAimTarget;
-        return aimTarget;
+        return adjustedAimTarget;
     }
 
     /**
@@ -900,16 +899,12 @@ public class TPSA_PlayerController : MonoBehaviour
         float distanceMultiplier = Mathf.Ceil(1.0f / physicsDeltaTime);
 
         //calculate airTime
-        float airTime = (float)(lob * distanceMultiplier);
+        float airTime = lob * distanceMultiplier;
 
         Vector3 stepGravity = physicsDeltaTime * physicsDeltaTime * gravity;
 
-        //find target (velocity) to shoot to target
-        Vector3 result = targetPosition;
-        Vector3 pos = startingPosition;
-
         //find the initial velocity of the grenade
-        Vector3 velocity = ((pos + ((airTime * airTime) + airTime) * stepGravity / 2) - result) * -1 / airTime;
+        Vector3 velocity = ((startingPosition + ((airTime * airTime) + airTime) * stepGravity / 2) - targetPosition) * -1 / airTime;
 
         // Turns the per-step displacement into units per second, the form GetTrajectoryPoint and
         // GetStartingVelocity expect.
@@ -1101,12 +1096,11 @@ public class TPSA_PlayerController : MonoBehaviour
 
     void ApplyJumpHeight()
     {
-        float jHeight = this.jumpHeight;
         float an = currentAnimationTime(0);
         // The body is eased toward jumpHeight only during the first 10% of the Jump clip.
         if (an > 0.0f && an<0.1f)
         {
-            Vector3 jvec = new Vector3(PTransform.position.x, jHeight, PTransform.position.z);
+            Vector3 jvec = new Vector3(PTransform.position.x, jumpHeight, PTransform.position.z);
             PTransform.position = Vector3.Lerp(PTransform.position, jvec, 0.09f);
         }
     }
@@ -1316,14 +1310,12 @@ public class TPSA_PlayerController : MonoBehaviour
     {
         // Returns the tag hash of the current state, compared against the StringToHash fields.
         // Layer 0 is the body, 1 the weapon, 2 healing.
-        int res = PAnimator.GetCurrentAnimatorStateInfo(layer).tagHash;
-        return res;
+        return PAnimator.GetCurrentAnimatorStateInfo(layer).tagHash;
     }
 
     float currentAnimationTime(int layer)
     {
-        float res = PAnimator.GetCurrentAnimatorStateInfo(layer).normalizedTime;
-        return res;
+        return PAnimator.GetCurrentAnimatorStateInfo(layer).normalizedTime;
     }
 
     public void HitEnemyWithMelee(GameObject gm, RaycastHit hit)

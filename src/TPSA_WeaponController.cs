@@ -569,8 +569,7 @@ public class TPSA_WeaponController : MonoBehaviour {
         // The particle's up axis is aligned to the surface normal. It is parented to the hit
         // object so it moves with it.
         Quaternion rotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
-        Vector3 force = hit.point;
-        GameObject newParticle = (GameObject)Instantiate(particle, force, rotation);
+        GameObject newParticle = (GameObject)Instantiate(particle, hit.point, rotation);
         newParticle.transform.parent = hit.transform;
         return newParticle;
     }
