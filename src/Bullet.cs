@@ -19,7 +19,7 @@ public class Bullet : MonoBehaviour
 		// Moves 0.8 units per second along local forward for 2 real seconds, about 1.6 units at
 		// time scale 1, then is destroyed.
 		if ( Time.realtimeSinceStartup - startTime < 2.00f ) {
-			transform.Translate ( new Vector3(0,0,1) * 0.80f * Time.deltaTime);
+			transform.Translate ( Vector3.forward * 0.80f * Time.deltaTime);
 		}
 		else {
 			Destroy (gameObject);
