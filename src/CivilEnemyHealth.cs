@@ -41,7 +41,7 @@ public class CivilEnemyHealth : MonoBehaviour
 	
 	}
 	
-	public void  GetDamage ( float damag  )
+	public void  GetDamage ( float damage  )
 	{
 		
 		enemyHitted ++;
@@ -49,7 +49,7 @@ public class CivilEnemyHealth : MonoBehaviour
 		if(currentHealth > 0f)
 		{
 			
-			currentHealth -= damag;
+			currentHealth -= damage;
 			
 			
 			if(currentHealth <= 0f)

@@ -482,7 +482,7 @@ public class CivilEnemymovement : MonoBehaviour
 		float dist = Vector3.Distance(plyr.transform.position,transform.position);
 		
 		// Step for this frame: at speed 3.5 and 60 frames per second, about 0.058 units.
-		float cha = speed * Time.deltaTime;
+		float step = speed * Time.deltaTime;
 		
 		
 			// On the first frame a target is taken from PositionHandler. Because changePosMeth is
@@ -514,7 +514,7 @@ public class CivilEnemymovement : MonoBehaviour
 		        transform.LookAt (plyr.transform.position);
 		
 		        // Move the transform forward
-		        transform.position     = Vector3.MoveTowards(transform.position, plyr.transform.position, cha);
+		        transform.position     = Vector3.MoveTowards(transform.position, plyr.transform.position, step);
 		        
 			
 		}
@@ -562,7 +562,7 @@ public class CivilEnemymovement : MonoBehaviour
 					
 				
 				
-					transform.position     = Vector3.MoveTowards(transform.position, endPos.transform.position, cha);
+					transform.position     = Vector3.MoveTowards(transform.position, endPos.transform.position, step);
 			        
 					// Set every frame while travelling, so it overrides NextState's switch to
 					// sitting until the enemy arrives.

@@ -164,10 +164,10 @@ public class EnemyMovement : MonoBehaviour {
         {
             canFiree = false;
 			
-			GameObject instants=(GameObject)Instantiate(bulletEffect,fireFlash.transform.position, 
+			GameObject bullet=(GameObject)Instantiate(bulletEffect,fireFlash.transform.position, 
 			                                            fireFlash.transform.rotation);
 			                                           
-			instants.SendMessage("MoveEffect",plyr,SendMessageOptions.DontRequireReceiver);
+			bullet.SendMessage("MoveEffect",plyr,SendMessageOptions.DontRequireReceiver);
 			
         }
      

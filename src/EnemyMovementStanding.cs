@@ -138,10 +138,10 @@ public  TPSA_PlayerController _TPSPlayerController;
         {
             canFiree = false;
 			
-			GameObject instants=(GameObject)Instantiate(bulletEffect,fireFlash.transform.position, 
+			GameObject bullet=(GameObject)Instantiate(bulletEffect,fireFlash.transform.position, 
 			                                            fireFlash.transform.rotation);
 			                                           
-			instants.SendMessage("MoveEffect",plyr,SendMessageOptions.DontRequireReceiver);
+			bullet.SendMessage("MoveEffect",plyr,SendMessageOptions.DontRequireReceiver);
 			
         }
 		}

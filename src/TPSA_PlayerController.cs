@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 public class TPSA_PlayerController : MonoBehaviour
 {
-    private AudioSource _EnemyHurtAudio;
+    private AudioSource hurtAudio;
     [Range(1, 100)]
     public float Health = 100;
     [Range(1, 100)]
@@ -119,7 +119,7 @@ public class TPSA_PlayerController : MonoBehaviour
 
     void Awake()
     {
-        _EnemyHurtAudio = gameObject.GetComponent<AudioSource>();
+        hurtAudio = gameObject.GetComponent<AudioSource>();
         if (AimController == null)
             AimController = gameObject.GetComponent<TPSA_AimController>();
         if (PAnimator == null)
@@ -317,13 +317,13 @@ public class TPSA_PlayerController : MonoBehaviour
 
     void ApplySpeed()
     {
-        float t = Input.GetAxis("Vertical");
+        float vertical = Input.GetAxis("Vertical");
 
         if (!CanTurn)
         {
-            if (t != 0)
+            if (vertical != 0)
             {
-                CurrentSpeed = Mathf.Lerp(CurrentSpeed, t, 0.09f);
+                CurrentSpeed = Mathf.Lerp(CurrentSpeed, vertical, 0.09f);
             }
             else
             {
@@ -335,7 +335,7 @@ public class TPSA_PlayerController : MonoBehaviour
         }
         else
         {
-            CurrentSpeed = t;
+            CurrentSpeed = vertical;
         }
 
         CurrentHorizontalSpeed = Mathf.Lerp(CurrentHorizontalSpeed, Input.GetAxis("Horizontal"), 0.2f);
@@ -918,7 +918,7 @@ public class TPSA_PlayerController : MonoBehaviour
         if (isRolling || IsInCover)
             return;
 
-        int s = 0;
+        int rollSide = 0;
         isRolling = true;
         RollingStarted = isRolling;
 
@@ -929,16 +929,16 @@ public class TPSA_PlayerController : MonoBehaviour
 
             if (CurrentHorizontalSpeed < -0.1f)
             {
-                s = -1;
+                rollSide = -1;
             }
             else if (CurrentHorizontalSpeed > 0.1f)
             {
-                s = 1;
+                rollSide = 1;
             }
         }
 
         IsInCover = false;
-        PAnimator.SetInteger("RollSide", s);
+        PAnimator.SetInteger("RollSide", rollSide);
 
         PAnimator.SetBool("Roll", isRolling);
     }
@@ -1009,13 +1009,13 @@ public class TPSA_PlayerController : MonoBehaviour
             Debug.Log(obs.collider.gameObject.name);
             if (obs.collider == null) return false;
 
-            TPSA_JumpObject JumpTag = obs.transform.GetComponent<TPSA_JumpObject>();
-            if (JumpTag == null) return false;
+            TPSA_JumpObject jumpObject = obs.transform.GetComponent<TPSA_JumpObject>();
+            if (jumpObject == null) return false;
 
             // The enum name is both compared with the literals below and used as an Animator bool
             // name in StepOver. Enum members and Animator parameters must keep the same spelling.
-            string oType = System.Enum.GetName(typeof(TPSA_Jump.Type), JumpTag.JumpType);
-            JumpTag = null;
+            string oType = System.Enum.GetName(typeof(TPSA_Jump.Type), jumpObject.JumpType);
+            jumpObject = null;
             // diferente de nulo
             if (oType.Length > 1)
             {
@@ -1341,7 +1341,7 @@ public class TPSA_PlayerController : MonoBehaviour
         {
             Health -= dmg.Damage;
      		if (PlayerPrefs.GetInt ("GameSound") == 1) {
-			_EnemyHurtAudio.Play ();
+			hurtAudio.Play ();
 		}
             HealthBar.sliderValue = Health / 100;
 

@@ -62,7 +62,7 @@ public class TPSA_WeaponController : MonoBehaviour {
     /// <summary>
     /// Last projectile spawned by PhysicsFire. FixedUpdate keeps pushing it.
     /// </summary>
-    GameObject physicsObjects;
+    GameObject physicsObject;
     //
     void Start()
     {
@@ -130,14 +130,14 @@ public class TPSA_WeaponController : MonoBehaviour {
     /// </summary>
     void FixedUpdate()
     {
-        if (physicsObjects != null)
+        if (physicsObject != null)
         {
-            if (!physicsObjects.activeSelf) { return; }
-            TPSA_PhysicsFireObject tpfo = physicsObjects.GetComponent<TPSA_PhysicsFireObject>();
-            if (tpfo == null) { return; }
+            if (!physicsObject.activeSelf) { return; }
+            TPSA_PhysicsFireObject physicsFireObject = physicsObject.GetComponent<TPSA_PhysicsFireObject>();
+            if (physicsFireObject == null) { return; }
             if (CurrentSelectedWeapon == null) { return; }
             if (CurrentSelectedWeapon.PhysicsFireObjectPosition == null) { return; }
-            tpfo.SelfRigidBody.AddForce(CurrentSelectedWeapon.PhysicsFireObjectPosition.forward * (CurrentSelectedWeapon.Power+ Random.Range(1, 50)));
+            physicsFireObject.SelfRigidBody.AddForce(CurrentSelectedWeapon.PhysicsFireObjectPosition.forward * (CurrentSelectedWeapon.Power+ Random.Range(1, 50)));
         }
     }
 
@@ -518,13 +518,13 @@ public class TPSA_WeaponController : MonoBehaviour {
     //
     // Function - Pick Up a bullet box
     //
-    public void PickBulletBox(int qtd, TPSA_BulletType.Type tp)
+    public void PickBulletBox(int quantity, TPSA_BulletType.Type bulletType)
     {
         // Boxes go to every weapon that shares the bullet type, each capped at its own
         // BulletBoxMax. For example, 3 boxes at a count of 4 with a max of 5 gives 5.
         foreach (TPSA_WeaponConfig wp in Weapons) {
-            if (wp.BulletType == tp) {
-                wp.BulletBoxCount += qtd;
+            if (wp.BulletType == bulletType) {
+                wp.BulletBoxCount += quantity;
                 if (wp.BulletBoxCount > wp.BulletBoxMax) {
                     wp.BulletBoxCount = wp.BulletBoxMax;
                 }
@@ -542,20 +542,20 @@ public class TPSA_WeaponController : MonoBehaviour {
         // Uses the centre of Camera.main's view, so the main camera has to be the one the player
         // aims with.
         Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f,0.5f, 0));
-        bool _temp = false;
+        bool hitTagged = false;
 
         if (Physics.Raycast(ray, out hit, _range)) {
             // An untagged hit leaves DistanceToTarget unchanged and never sets
             // ReachMinimumDistance.
             if (hit.collider != null && hit.collider.tag != null && hit.collider.tag != string.Empty && hit.collider.tag != "Untagged") {
-                _temp = true;
+                hitTagged = true;
                 DistanceToTarget = Vector3.Distance(hit.point, PController.AimController.Character.position);
             }
         }else {
-            _temp = false;
+            hitTagged = false;
             DistanceToTarget = _range;
         }
-        if (DistanceToTarget > 0 && DistanceToTarget < MinimumDistanceToAim && _temp) {
+        if (DistanceToTarget > 0 && DistanceToTarget < MinimumDistanceToAim && hitTagged) {
             ReachMinimumDistance = true;
         } else {
             ReachMinimumDistance = false;
@@ -627,11 +627,11 @@ public class TPSA_WeaponController : MonoBehaviour {
                         hit.collider.gameObject.SendMessage("GetDamage", 100, SendMessageOptions.DontRequireReceiver);
 
                     // Temp FX Handling
-                    int i1 = Random.Range(0, 6);
+                    int fxRoll = Random.Range(0, 6);
                     
                     // The integer roll gives 0 to 5, so values 0 or 3 pass, one chance in three.
                     // The shared one-second cooldown limits it further.
-                    if (i1 == 0 || i1 == 3 || i1 == 6) {
+                    if (fxRoll == 0 || fxRoll == 3 || fxRoll == 6) {
                         if(lastTimePlayedFX < Time.time && PlayerPrefs.GetInt("GameSound")==1) {
                             lastTimePlayedFX = Time.time + 1.0f;
                             TPSA_Utils.PlaySoundAtPosition(TPSA_Sounds.Instance.SelectRandomFxAudio(), hit.point, 1, hit.transform, 1);
@@ -693,8 +693,8 @@ public class TPSA_WeaponController : MonoBehaviour {
             Physics.Raycast(ray, out hit, CurrentSelectedWeapon.ShootRange);
 
             GameObject fire = (GameObject)Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation);
-            TPSA_PhysicsFireObject temp = fire.GetComponent<TPSA_PhysicsFireObject>();
-            temp.DamageInformation = dam;
+            TPSA_PhysicsFireObject physicsFireObject = fire.GetComponent<TPSA_PhysicsFireObject>();
+            physicsFireObject.DamageInformation = dam;
             Rigidbody rb = fire.rigidbody;
             // Kinematic and trigger are switched off so the projectile collides and is moved by
             // forces.
@@ -703,7 +703,7 @@ public class TPSA_WeaponController : MonoBehaviour {
 
             // Only the latest projectile is tracked, so earlier ones stop receiving the
             // FixedUpdate force.
-            physicsObjects = fire;
+            physicsObject = fire;
         }
     }
     //
@@ -721,8 +721,8 @@ public class TPSA_WeaponController : MonoBehaviour {
 
 
         GameObject fire = (GameObject)Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation);
-        TPSA_PhysicsFireObject temp = fire.GetComponent<TPSA_PhysicsFireObject>();
-        temp.DamageInformation = dam;
+        TPSA_PhysicsFireObject physicsFireObject = fire.GetComponent<TPSA_PhysicsFireObject>();
+        physicsFireObject.DamageInformation = dam;
         Rigidbody rb = fire.rigidbody;
         rb.isKinematic = false;
         rb.collider.isTrigger = false;
